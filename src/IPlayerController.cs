@@ -1002,7 +1002,7 @@ public class IPlayerController : MonoBehaviour
         StopCoroutine("DoimauGameObj");
         StartCoroutine("DoimauGameObj");
     }
-    private void OnDiable()
+    private void OnDisable()
     {
         _giuban = false;
         EndMove();
