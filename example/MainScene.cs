@@ -128,6 +128,9 @@ public sealed class MainScene
             g.DataState.Add(Prefab("DataState" + i));
         }
 
+        // After the last stage, btnNextLv shows State[8] with no player: the ending (blank).
+        g.State.Add(Prefab("State9"));
+
         s.Player = BuildPlayer(g, background2);
 
         GameObject canvasObj = Root("Canvas", true);

@@ -174,7 +174,7 @@ public static class Program
         if (g.Player.activeSelf)
         {
             Vector3 p = g.Player.transform.position;
-            parts.Add(string.Format("player ({0}, {1}) weapon {2}", (int)Math.Round(p.x, MidpointRounding.AwayFromZero), (int)Math.Round(p.y, MidpointRounding.AwayFromZero), s.Player._bulletIndex));
+            parts.Add(string.Format("player ({0:0.#}, {1:0.#}) weapon {2}", Math.Round(p.x * 2) / 2 + 0, Math.Round(p.y * 2) / 2 + 0, s.Player._bulletIndex));
         }
         int shots = 0;
         foreach (string tag in new[] { "danThuong", "danM", "danL", "danF", "danS" })

@@ -555,7 +555,9 @@ public class IGameController : MonoBehaviour
         {
             btnHomeStartGame();
         }
-        if (Input.GetKeyDown(KeyCode.JoystickButton7))
+        // Next by joystick only while the next button is shown, so the press that starts a game
+        // does not also skip its title card.
+        if (btnNextWin.activeInHierarchy && Input.GetKeyDown(KeyCode.JoystickButton7))
         {
             btnNextLv();
         }

@@ -92,7 +92,6 @@ public class IPlayerController : MonoBehaviour
     private void Start()
     {
         checkdie = false;
-        _baove = false;
         sizemap2 = BackGround2.sprite.bounds.size;
     }
 

@@ -19,6 +19,7 @@ public class KonamiCodeController : MonoBehaviour
     /// their lengths match.
     /// </summary>
     private int sequenceIndex = 0;
+    private bool lastWasKonami;
     
     [Tooltip("Time in seconds between inputs before the sequence resets.")]
     public float timeBetweenInputs = 2.0f;
@@ -48,10 +49,11 @@ public class KonamiCodeController : MonoBehaviour
 
         if (currentInput != null)
         {
-            // The letter sequence is tried first, so it wins whenever both expect the same input
-            // at this index.
-            if (currentInput == huoquanjiaSequence[sequenceIndex])
+            // Where both expect the same input at this index (the final "A"), the sequence that
+            // matched the previous input goes on.
+            if (currentInput == huoquanjiaSequence[sequenceIndex] && !(lastWasKonami && currentInput == konamiSequence[sequenceIndex]))
             {
+                lastWasKonami = false;
                 Debug.Log("huoquanjia Correct Input: " + currentInput);
                 lastInputTime = Time.time;
                 sequenceIndex++;
@@ -65,6 +67,7 @@ public class KonamiCodeController : MonoBehaviour
             }
             else if (currentInput == konamiSequence[sequenceIndex])
             {
+                lastWasKonami = true;
                 Debug.Log("Correct Input: " + currentInput);
                 lastInputTime = Time.time;
                 sequenceIndex++;

@@ -53,7 +53,7 @@ public abstract class SceneTest : IDisposable
     protected void StartStage1()
     {
         MainScene.Click(S.StartButton);
-        Run(4);
+        Run(4.5f);
     }
 
     public void Dispose()
