@@ -160,6 +160,10 @@ namespace UnityEngine
                     {
                         StopCoroutines(mb, null, null);
                     }
+                    else if (c is Collider2D col)
+                    {
+                        Physics2D.Forget(col);
+                    }
                 }
             }
             foreach (Transform child in go.transform.children.ToArray())

@@ -290,6 +290,12 @@ namespace UnityEngine
             touching.Clear();
         }
 
+        /// <summary>A collider switched off ends its contacts, so it enters anew when it comes back.</summary>
+        internal static void Forget(Collider2D col)
+        {
+            touching.RemoveWhere(pair => pair.Item1 == (object)col || pair.Item2 == (object)col);
+        }
+
         static bool InMask(Collider2D col, int mask)
         {
             return col.Live && (mask & (1 << col.gameObject.layer)) != 0;
