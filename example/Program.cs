@@ -21,6 +21,8 @@ public static class Program
     public static void Main()
     {
         MainScene scene = MainScene.Build();
+        // The scene's first frame (the Starts) runs before any key is read, as in the engine.
+        EngineHost.Frame(1f / Fps);
         Console.WriteLine("Keys: arrows move and aim, z fire, x jump, s start, p pause, c continue, m home, t next stage,");
         Console.WriteLine("      v sound on/off, w share, b gamepad B, Enter gamepad Start, letters a h u o q n j i as typed, Esc quit");
         bool terminal = !Console.IsInputRedirected;
