@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Enemy jobs J7 to J11, on stage 1 with the player standing at P.</summary>
+/// <summary>Enemy jobs J7 to J11, on stage 1 with the player standing at P, the start's blink over.</summary>
 public class EnemyTests : SceneTest
 {
     readonly Vector3 P;
@@ -11,7 +11,7 @@ public class EnemyTests : SceneTest
     public EnemyTests()
     {
         StartStage1();
-        Run(.5f);
+        Run(2.5f);
         P = Player.transform.position;
     }
 

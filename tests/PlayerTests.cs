@@ -27,11 +27,11 @@ public class PlayerTests : SceneTest
         return g;
     }
 
-    /// <summary>StartStage1 leaves the player still falling (y about 0); one more second lands him at -2.5.</summary>
+    /// <summary>The player standing on stage 1's floor, with the start's blink over.</summary>
     void Ready()
     {
         StartStage1();
-        Run(1);
+        Run(2.5f);
         Assert.Equal(-2.5f, Pos.y, 2);
     }
 
