@@ -176,7 +176,8 @@ public static class Program
         if (g.Player.activeSelf)
         {
             Vector3 p = g.Player.transform.position;
-            parts.Add(string.Format("player ({0:0.#}, {1:0.#}) weapon {2}", Math.Round(p.x * 2) / 2 + 0, Math.Round(p.y * 2) / 2 + 0, s.Player._bulletIndex));
+            parts.Add(string.Format("player ({0:0.#}, {1:0.#}) weapon {2} camera x {3:0.#}", Math.Round(p.x * 2) / 2 + 0, Math.Round(p.y * 2) / 2 + 0,
+                s.Player._bulletIndex, Math.Round(s.Camera.transform.position.x * 2) / 2 + 0));
         }
         int shots = 0;
         foreach (string tag in new[] { "danThuong", "danM", "danL", "danF", "danS" })
