@@ -39,7 +39,7 @@ public sealed class MainScene
         for (int i = 0; i < ends.Length; i++)
         {
             // Index 1 is the height at which stage 3 stops scrolling up; the others are x stops.
-            s.Camera.CameraEndMove.Add(Child("CameraEnd" + i, cam.transform.parent).transform);
+            s.Camera.CameraEndMove.Add(Child("CameraEnd" + i, null).transform);
             s.Camera.CameraEndMove[i].position = i == 1 ? new Vector3(0, ends[i]) : new Vector3(ends[i], 0);
         }
 

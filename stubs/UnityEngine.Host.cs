@@ -158,7 +158,7 @@ namespace UnityEngine
                 {
                     if (c is MonoBehaviour mb)
                     {
-                        StopCoroutines(mb, null, null);
+                        StopCoroutines(mb, null);
                     }
                     else if (c is Collider2D col)
                     {
@@ -334,8 +334,8 @@ namespace UnityEngine
             coroutines.RemoveAll(co => co.done);
         }
 
-        /// <summary>A null name and routine stop all of the behaviour's coroutines.</summary>
-        internal static void StopCoroutines(MonoBehaviour mb, string methodName, Coroutine only)
+        /// <summary>A null name stops all of the behaviour's coroutines.</summary>
+        internal static void StopCoroutines(MonoBehaviour mb, string methodName)
         {
             foreach (Coroutine co in coroutines)
             {
@@ -412,7 +412,7 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb)
                     {
                         Disable(mb);
-                        StopCoroutines(mb, null, null);
+                        StopCoroutines(mb, null);
                     }
                     c.gameObject.components.Remove(c);
                     Unregister(c);

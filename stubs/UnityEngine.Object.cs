@@ -254,7 +254,7 @@ namespace UnityEngine
         /// <summary>Stops only the coroutines that were started by this name.</summary>
         public void StopCoroutine(string methodName)
         {
-            EngineHost.StopCoroutines(this, methodName, null);
+            EngineHost.StopCoroutines(this, methodName);
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -267,7 +267,7 @@ namespace UnityEngine
 
         public void StopAllCoroutines()
         {
-            EngineHost.StopCoroutines(this, null, null);
+            EngineHost.StopCoroutines(this, null);
         }
 
         /// <summary>Keeps running while the object is inactive, until cancelled or destroyed.</summary>

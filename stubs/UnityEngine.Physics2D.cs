@@ -181,8 +181,10 @@ namespace UnityEngine
         /// </summary>
         internal static void Step(float dt)
         {
-            List<(Collider2D, Collider2D)> inside = new List<(Collider2D, Collider2D)>();
-            foreach ((Collider2D own, Collider2D other) in SolidPairs())
+            // No game code runs before the trigger enters, so the pairs hold for the whole step.
+            List<(Collider2D, Collider2D)> pairs = SolidPairs();
+            HashSet<(Collider2D, Collider2D)> inside = new HashSet<(Collider2D, Collider2D)>();
+            foreach ((Collider2D own, Collider2D other) in pairs)
             {
                 if (Penetration(ShapeOf(own), ShapeOf(other), out _, out float depth) && depth > 1e-3f)
                 {
@@ -203,7 +205,7 @@ namespace UnityEngine
             }
             for (int pass = 0; pass < 2; pass++)
             {
-                foreach ((Collider2D own, Collider2D other) in SolidPairs())
+                foreach ((Collider2D own, Collider2D other) in pairs)
                 {
                     if (inside.Contains((own, other)) || !Penetration(ShapeOf(own), ShapeOf(other), out Vector2 n, out float depth))
                     {
@@ -233,8 +235,12 @@ namespace UnityEngine
                 }
                 foreach (Collider2D other in EngineHost.colliders)
                 {
-                    Rigidbody2D otherBody = Solid(other) ? other.Body : null;
-                    if (Solid(other) && otherBody != body && (otherBody == null || otherBody.isKinematic))
+                    if (!Solid(other))
+                    {
+                        continue;
+                    }
+                    Rigidbody2D otherBody = other.Body;
+                    if (otherBody != body && (otherBody == null || otherBody.isKinematic))
                     {
                         pairs.Add((own, other));
                     }
