@@ -56,6 +56,8 @@ public sealed class MainScene
         }
         s.Sound.weightedListEnemyDie.Add(new AudioClip("EnemyDie1"), 1);
         s.Sound.weightedListEnemyDie.Add(new AudioClip("EnemyDie2"), 1);
+        // The music source holds the home music, as the scene's audio source does.
+        s.Sound.BackgroundSound.clip = s.Sound.SoundHome;
 
         GameObject gc = Root("GameController");
         IGameController g = s.Game = gc.AddComponent<IGameController>();
@@ -115,15 +117,19 @@ public sealed class MainScene
                 GameObject bg = Child("Background", state.transform);
                 SpriteRenderer r = bg.AddComponent<SpriteRenderer>();
                 r.sprite = new Sprite("Background" + i, new Vector2(17.8f, 10));
-                bg.AddComponent<Animator>();
+                // The Background2 clip: the run-in starts with it and ends after HoatCanh's 8 s tweens.
+                bg.AddComponent<Animator>().runtimeAnimatorController =
+                    new RuntimeAnimatorController().AddEvent("Background2", 0, "StartAni").AddEvent("Background2", 8.5f, "EndAni");
                 bg.AddComponent<HoatCanh>();
                 background2 = background2 ?? r;
             }
             GameObject floor = Child("Floor", state.transform);
             floor.tag = "Land";
             floor.layer = GroundLayer;
-            floor.transform.localPosition = new Vector3(190, -3);
-            floor.AddComponent<BoxCollider2D>().size = new Vector2(400, 1);
+            // Thinner than the 0.5 below the feet where a drop looks for ground, so down + jump
+            // does not drop through the stage floor.
+            floor.transform.localPosition = new Vector3(190, -2.7f);
+            floor.AddComponent<BoxCollider2D>().size = new Vector2(400, 0.4f);
             g.State.Add(state);
             g.DataState.Add(Prefab("DataState" + i));
         }

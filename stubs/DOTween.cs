@@ -1,7 +1,7 @@
-// Stand-in for the DOTween tween library (DG.Tweening). Written from what src/ calls and from
-// ../shared/DESIGN.md ("Other stand-ins"); not the library's code. Tweens advance in the engine
-// stand-in's frame loop on scaled time, read their start value when they first run, set the end
-// value exactly at the end and then call OnComplete once.
+// Stand-in for the DOTween tween library (DG.Tweening). Written from what src/ calls; not the
+// library's code. Tweens advance in the engine stand-in's frame loop on scaled time, read their
+// start value when they first run, set the end value exactly at the end and then call OnComplete
+// once.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

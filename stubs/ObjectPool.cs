@@ -1,8 +1,8 @@
 // Stand-in for the object pool helper that src/ calls (ObjectPoolExtensions, global namespace) and
-// for the PathologicalGames namespace it imports but does not call. Written from the callers and
-// ../shared/DESIGN.md: Spawn reuses an inactive instance of the prefab or makes one, places it and
-// activates it; Recycle switches a spawned object off and returns it to its pool, and destroys an
-// object that was never spawned.
+// for the PathologicalGames namespace it imports but does not call. Written from the callers:
+// Spawn reuses an inactive instance of the prefab or makes one, places it and activates it;
+// Recycle switches a spawned object off and returns it to its pool, and destroys an object that
+// was never spawned.
 using System.Collections.Generic;
 using UnityEngine;
 

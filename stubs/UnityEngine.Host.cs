@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's player loop, for hosts (example/ and tests/). Not an engine type:
 // EngineHost.Frame runs one frame, EngineHost.Reset clears the world. It also holds the engine's
 // internals that the object model uses: activation, messages, coroutines, invokes, cloning and
-// deferred destroys, with the semantics set out in ../shared/DESIGN.md.
+// deferred destroys.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -163,6 +163,10 @@ namespace UnityEngine
                     else if (c is Collider2D col)
                     {
                         Physics2D.Forget(col);
+                    }
+                    else if (c is Animator anim)
+                    {
+                        anim.Rebind();
                     }
                 }
             }

@@ -32,10 +32,22 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    /// <summary>The animation asset: for each state, the events (time, method) its clip sends.</summary>
+    /// <summary>
+    /// The animation asset: the default state, which plays when the object is enabled; for each
+    /// state, the events (time, method) its clip sends, and the length of a clip that loops.
+    /// </summary>
     public class RuntimeAnimatorController : Object
     {
+        public string defaultState;
         internal readonly Dictionary<string, List<(float time, string method)>> events = new Dictionary<string, List<(float, string)>>();
+        internal readonly Dictionary<string, float> loops = new Dictionary<string, float>();
+
+        /// <summary>Host: the state's clip starts over every length seconds and sends its events again.</summary>
+        public RuntimeAnimatorController Loop(string state, float length)
+        {
+            loops[state] = length;
+            return this;
+        }
 
         /// <summary>Host: when the state has played for time seconds, method is sent to the object.</summary>
         public RuntimeAnimatorController AddEvent(string state, float time, string method)
@@ -81,13 +93,29 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { _parameters[name] = value; }
         public float GetFloat(string name) { return _parameters.TryGetValue(name, out float v) ? v : 0; }
 
+        /// <summary>Switching the object off forgets the state, so the default plays when it comes back.</summary>
+        internal void Rebind()
+        {
+            if (runtimeAnimatorController != null && runtimeAnimatorController.defaultState != null)
+            {
+                _state = null;
+            }
+        }
+
         internal static void StepAll(float dt)
         {
             foreach (Animator a in EngineHost.animators.ToArray())
             {
-                if (!a.destroyed && a.enabled && a.gameObject.activeInHierarchy && a._state != null)
+                if (!a.destroyed && a.enabled && a.gameObject.activeInHierarchy)
                 {
-                    a.Step(dt);
+                    if (a._state == null && a.runtimeAnimatorController != null && a.runtimeAnimatorController.defaultState != null)
+                    {
+                        a.Play(a.runtimeAnimatorController.defaultState);
+                    }
+                    if (a._state != null)
+                    {
+                        a.Step(dt);
+                    }
                 }
             }
         }
@@ -98,20 +126,32 @@ namespace UnityEngine
             float from = _fresh ? -1 : _stateTime;
             _fresh = false;
             _stateTime += dt;
-            if (runtimeAnimatorController == null || !runtimeAnimatorController.events.TryGetValue(state, out List<(float time, string method)> list))
+            if (runtimeAnimatorController == null)
             {
                 return;
             }
-            foreach ((float time, string method) in list.ToArray())
+            runtimeAnimatorController.loops.TryGetValue(state, out float length);
+            runtimeAnimatorController.events.TryGetValue(state, out List<(float time, string method)> list);
+            while (true)
             {
-                if (_state != state || !gameObject.activeInHierarchy)
+                float to = length > 0 ? Math.Min(_stateTime, length) : _stateTime;
+                foreach ((float time, string method) in list == null ? new (float, string)[0] : list.ToArray())
+                {
+                    if (_state != state || !gameObject.activeInHierarchy)
+                    {
+                        return;
+                    }
+                    if (time > from && time <= to)
+                    {
+                        gameObject.SendMessage(method);
+                    }
+                }
+                if (length <= 0 || _stateTime < length)
                 {
                     return;
                 }
-                if (time > from && time <= _stateTime)
-                {
-                    gameObject.SendMessage(method);
-                }
+                _stateTime -= length;
+                from = -1;
             }
         }
     }

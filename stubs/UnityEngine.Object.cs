@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's object model (UnityEngine: Object, GameObject, Component,
 // Behaviour, MonoBehaviour, Transform, RectTransform, coroutines and the serialization attributes).
-// Written from what src/ calls and from ../shared/DESIGN.md; not the engine's code. The frame loop,
-// activation and cloning live in EngineHost (UnityEngine.Host.cs).
+// Written from what src/ calls; not the engine's code. The frame loop, activation and cloning live
+// in EngineHost (UnityEngine.Host.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's 2D physics (UnityEngine: Rigidbody2D, Collider2D, BoxCollider2D,
 // CircleCollider2D, Physics2D, RaycastHit2D, and the 3D Collider type that src/ only declares).
-// Plain, written from what src/ relies on (../shared/DESIGN.md, "2D physics, plain"); not the
-// engine's code. Boxes are axis-aligned; colliders scale with their object.
+// Plain, written from what src/ relies on; not the engine's code. Boxes are axis-aligned;
+// colliders scale with their object.
 using System;
 using System.Collections.Generic;
 
@@ -68,6 +68,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static Vector2 gravity = new Vector2(0, -9.81f);
+        const float Friction = 0.4f;
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         struct Shape
@@ -177,7 +178,8 @@ namespace UnityEngine
         /// <summary>
         /// One step: gravity and velocity move the bodies; a dynamic body's solid colliders are pushed
         /// out of solid colliders that are static or kinematic (except where they were already deep
-        /// inside at the start of the step, as after dropping through a platform); then trigger enters.
+        /// inside at the start of the step, as after dropping through a platform), and lose speed into
+        /// them and, by friction, along them; then trigger enters.
         /// </summary>
         internal static void Step(float dt)
         {
@@ -217,6 +219,14 @@ namespace UnityEngine
                     if (into < 0)
                     {
                         body.velocity -= n * into;
+                        // Friction (the engine's default of 0.4): the speed along the surface
+                        // drops by 0.4 times the speed lost into it, down to a stop.
+                        Vector2 slide = body.velocity - n * Dot(body.velocity, n);
+                        float slip = slide.magnitude;
+                        if (slip > 0)
+                        {
+                            body.velocity -= slide * Math.Min(1, Friction * -into / slip);
+                        }
                     }
                 }
             }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's runtime services (UnityEngine: Time, Debug, PlayerPrefs,
-// Application, Camera, Input, KeyCode, Touch). Written from what src/ calls and from
-// ../shared/DESIGN.md; not the engine's code. Input is the keyboard, gamepad and touch stand-in:
-// a host presses and releases keys between frames.
+// Application, Camera, Input, KeyCode, Touch). Written from what src/ calls; not the
+// engine's code. Input is the keyboard, gamepad and touch stand-in: a host presses and releases
+// keys between frames.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -144,11 +144,10 @@ public class BossTests : SceneTest
         Frames(2);
     }
 
-    // Stages 2 and 4: the Background2 clip sends StartAni, then EndAni when the run-in is over.
+    // Stages 2 and 4: the scene's background runs the scene between segments.
     Animator Scene(int stage)
     {
         Animator a = Game.State[stage - 1].transform.GetChild(0).GetComponent<Animator>();
-        a.runtimeAnimatorController = new RuntimeAnimatorController().AddEvent("Background2", 0.1f, "StartAni").AddEvent("Background2", 8.5f, "EndAni");
         Game.HoatCanhMap2 = Obj("HoatCanhMap2", null, 0, 0, typeof(HoatCanhMap2));
         Game.HoatCanhMap2.GetComponent<HoatCanhMap2>().ThanhDung = Obj("ThanhDung", Game.HoatCanhMap2.transform, 0, 1);
         return a;
@@ -343,7 +342,7 @@ public class BossTests : SceneTest
         BossState3 boss = root.AddComponent<BossState3>();
         boss.material = new Material();
         BanDanBossState3 fan = Foe<BanDanBossState3>("Mouth", root.transform, 0, 0, 1);
-        fan.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController().AddEvent("Attack", 1, "BanDan");
+        fan.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { defaultState = "Attack" }.AddEvent("Attack", 1, "BanDan").Loop("Attack", 4);
         fan.gameObject.SetActive(false);
         foreach (float x in new[] { -3f, 3f })
         {
@@ -366,8 +365,6 @@ public class BossTests : SceneTest
         Assert.True(On(fan) && boss.material.color.r < 0.1f);
         Assert.False(On(boss.TayBoss1));
 
-        // The mouth's animator plays its clip, as the controller's default state would.
-        fan.GetComponent<Animator>().Play("Attack");
         Run(1.1f);
         GameObject[] fanShots = Clones(Game.BuletBossState3);
         Assert.Equal(new[] { 240f, 270f, 300f }, fanShots.Select(b => b.transform.eulerAngles.z).OrderBy(z => z));
@@ -377,6 +374,8 @@ public class BossTests : SceneTest
         Assert.All(fanShots, b => Assert.InRange(Vector3.Distance(b.transform.position, mouth), 2f, 2.4f));
 
         Run(3);
+        // The clip loops: 4 s after the first fan, the next one leaves the mouth.
+        Assert.Equal(3, Clones(Game.BuletBossState3).Count(b => Vector3.Distance(b.transform.position, mouth) < 0.5f));
         Assert.Equal(Color.white, boss.material.color);
         TayQuai hand = boss.TayBoss1.GetComponent<TayQuai>();
         SkeletonAnimation skeleton = hand.GetComponent<SkeletonAnimation>();

@@ -576,9 +576,9 @@ public class EnemyTests : SceneTest
         Frames(1);
         Assert.False(On(bay));
         GameObject boxes = Prefab<BoxSinhDan>(1, s =>
-            s.GetComponent<Animator>().runtimeAnimatorController = Event("BoxDanDong", 1, "OpenBox").AddEvent("BoxDan", 1, "CloseBox"));
+            s.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { defaultState = "BoxDanDong" }
+                .AddEvent("BoxDanDong", 1, "OpenBox").AddEvent("BoxDan", 1, "CloseBox"));
         BoxSinhDan box = At<BoxSinhDan>(boxes, 4, -2.4f);
-        box.EnemyAni.Play("BoxDanDong"); // its default state
         Run(1.05f);
         Assert.Equal("BoxDan", Anim(box));
         Run(1);
@@ -597,6 +597,14 @@ public class EnemyTests : SceneTest
             Assert.False(On(box));
             Dropped("mfsl   ".Substring(k - 1, 1).Trim(), new Vector2(1, 8));
         }
+        // A dropped item lands and stays where it fell, so the player can reach it.
+        bay = At<ItemBay>(Game.ItemBay, 2, 1);
+        bay.loaiDan = 1;
+        Shoot(bay, 2).Recycle();
+        Run(2.5f);
+        GameObject m = Live("m", null).Single();
+        Assert.Equal(Vector2.zero, m.GetComponent<Rigidbody2D>().velocity);
+        Assert.InRange(m.transform.position.x, 5, 5.6f);
     }
 
     [Fact]

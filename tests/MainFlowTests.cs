@@ -211,6 +211,9 @@ public class MainFlowTests : SceneTest
         S = MainScene.Build();
         Frames(1);
         Assert.Equal("SoundOff", S.SoundButton.GetComponent<Image>().sprite.name);
+        MainScene.Click(S.SoundButton);
+        Assert.True(S.Sound.BackgroundSound.isPlaying); // the first home screen has its music
+        MainScene.Click(S.SoundButton);
         StartStage1();
         Tap(KeyCode.Z);
         Assert.False(S.Sound.BackgroundSound.isPlaying);

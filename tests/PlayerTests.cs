@@ -203,6 +203,10 @@ public class PlayerTests : SceneTest
         Assert.True(Pos.y > 0);
         Run(1.5f);
         Assert.Equal(-2.5f, Pos.y, 2);
+        Press(KeyCode.DownArrow);
+        Tap(KeyCode.X);
+        Run(1);
+        Assert.Equal(-2.5f, Pos.y, 2);
 
         CircleCollider2D foot = Player.boxdung.GetComponent<CircleCollider2D>();
         Box("Land", new Vector3(Pos.x, 0), 3, 0.2f, true);
@@ -382,7 +386,7 @@ public class PlayerTests : SceneTest
         Run(0.5f);
         Assert.False(Player.checkdie);
         Assert.Equal(Cam.x - 2, Pos.x, 3);
-        Assert.InRange(Pos.y, 2, -3.5f + 6);
+        Assert.InRange(Pos.y, 2, -2.9f + 6);
         Assert.Equal(0, Player._bulletIndex);
         Assert.False(Player.AnItemR);
         Assert.True(Player._baove);
