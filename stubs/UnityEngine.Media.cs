@@ -126,16 +126,15 @@ namespace UnityEngine
             float from = _fresh ? -1 : _stateTime;
             _fresh = false;
             _stateTime += dt;
-            if (runtimeAnimatorController == null)
+            if (runtimeAnimatorController == null || !runtimeAnimatorController.events.TryGetValue(state, out List<(float time, string method)> list))
             {
                 return;
             }
             runtimeAnimatorController.loops.TryGetValue(state, out float length);
-            runtimeAnimatorController.events.TryGetValue(state, out List<(float time, string method)> list);
             while (true)
             {
                 float to = length > 0 ? Math.Min(_stateTime, length) : _stateTime;
-                foreach ((float time, string method) in list == null ? new (float, string)[0] : list.ToArray())
+                foreach ((float time, string method) in list.ToArray())
                 {
                     if (_state != state || !gameObject.activeInHierarchy)
                     {
