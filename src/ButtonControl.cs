@@ -32,8 +32,8 @@ public class ButtonControl : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     [SerializeField]
     public bool ScaleWhenPress = false;
 
-    private Vector2 _normalScale;
-    private Vector2 _pressScale;
+    private Vector3 _normalScale;
+    private Vector3 _pressScale;
     private UnityEngine.UI.Image _render;
 
     private void Start()

@@ -58,8 +58,8 @@ public class IEnemy2 : IEnemyBasic
             }
             if ((_hit.collider == null || _hit.collider.tag == "Water" )&& rd > 25)
             {
-                sprite.flipX = true;
-                Direct = Vector3.right;
+                sprite.flipX = !sprite.flipX;
+                Direct = -Direct;
                 rd = 24;
             }
         }
@@ -73,7 +73,7 @@ public class IEnemy2 : IEnemyBasic
         }else if(transform.position.x < Camera.main.transform.position.x - Camera.main.orthographicSize * Camera.main.aspect -3)
         {
             gameObject.Recycle();
-        }else if(transform.position.y < Camera.main.transform.position.y - Camera.main.orthographicSize * Camera.main.aspect - 1)
+        }else if(transform.position.y < Camera.main.transform.position.y - Camera.main.orthographicSize - 1)
         {
             gameObject.Recycle();
         }

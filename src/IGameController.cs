@@ -380,11 +380,11 @@ public class IGameController : MonoBehaviour
         TxtHiScoreWin.text = PlayerPrefs.GetInt("MaxScore", 0).ToString();
     }
     /// <summary>
-    /// Sets checkwin first, so a CheckLose arriving after the win is ignored and pause is refused.
+    /// Sets checkwin after the reset, so a CheckLose arriving after the win is ignored and pause is
+    /// refused.
     /// </summary>
     public void CheckWin()
     {
-        checkwin = true;
         PanelMenu.SetActive(false);
         PanelWin.SetActive(true);
         Player.SetActive(false);
@@ -395,6 +395,7 @@ public class IGameController : MonoBehaviour
         });
         JoyStickControl.SetActive(false);
         ResetData();
+        checkwin = true;
     }
     /// <summary>
     /// A loss is only processed if the stage has not already been won.
@@ -561,8 +562,8 @@ public class IGameController : MonoBehaviour
         {
             btnNextLv();
         }
-        // Home by joystick is only taken after a loss in a running session.
-        if (checklose && isStartGame && Input.GetKeyDown(KeyCode.JoystickButton7))
+        // Home by joystick is only taken on the lose screen of a running session.
+        if (PanelLose.activeInHierarchy && isStartGame && Input.GetKeyDown(KeyCode.JoystickButton7))
         {
             btnHome();
         }

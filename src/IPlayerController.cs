@@ -64,7 +64,7 @@ public class IPlayerController : MonoBehaviour
         _angle = 0;
         banlientuc = false;
         ShowMang();
-        StartCoroutine(DoimauGameObj());
+        StartCoroutine("DoimauGameObj");
     }
 
     /// <summary>
@@ -581,7 +581,7 @@ public class IPlayerController : MonoBehaviour
         if (_bulletIndex == 1)
         {
             StopCoroutine("Giuban");
-            StartCoroutine(Giuban());
+            StartCoroutine("Giuban");
         }
         else
         {
@@ -772,7 +772,8 @@ public class IPlayerController : MonoBehaviour
         }
         else if (other.tag == "b")
         {
-            StartCoroutine(DoimauGameObj());
+            StopCoroutine("DoimauGameObj");
+            StartCoroutine("DoimauGameObj");
             other.Recycle();
             SoundManagerController.Instance.PlaySound(SoundManagerController.Instance.Nhatdan, 1f);
             SoundManagerController.Instance.PlaySound(SoundManagerController.Instance.Getprop, 0.7f);

@@ -127,12 +127,11 @@ public class Boss1Controll : IEnemyBasic
                 SoundManagerController.Instance.PlaySound(SoundManagerController.Instance.EnemyTrungDan,1f);
                 HpEnemy--;
                 other.Recycle();
-            }else
+            }else if (EndMap.activeSelf)
             {
-                // Hits that keep arriving at zero health would each start the sequence again.
-                // Stopping it by name first means at most one copy runs, and a restart begins
-                // again from the first part. The string form is needed because StopCoroutine can
-                // only stop it by name.
+                // The sequence switches EndMap off first, so hits that keep arriving at zero health
+                // do not start it again. Stopping it by name first means at most one copy runs.
+                // The string form is needed because StopCoroutine can only stop it by name.
                 StopCoroutine("XuLyBoss");
                 StartCoroutine("XuLyBoss");
             }

@@ -46,4 +46,10 @@ public class TankSt5 : IEnemyBasic
         }
         base.OnTriggerEnter2D(other);
     }
+
+    // The approach tween runs on while the tank is off; a tank reused from the pool starts a new one.
+    private void OnDisable()
+    {
+        transform.DOKill();
+    }
 }

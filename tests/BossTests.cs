@@ -507,7 +507,7 @@ public class BossTests : SceneTest
     }
 
     [Fact]
-    public void Stage1Rules_FallRestartsOnAHitShotsBurst()
+    public void Stage1Rules_FallRunsOnceUnderFireShotsBurst()
     {
         StartStage1();
         Boss1Controll boss = Boss1(0);
@@ -515,9 +515,8 @@ public class BossTests : SceneTest
         Run(0.2f);
         Hit(boss);
         Run(0.2f);
-        Assert.True(On(boss.Boss_1[1]));
-        Run(0.1f);
         Assert.False(On(boss.Boss_1[1]));
+        Assert.Equal(1, Played(S.Sound.BossNo));
 
         // Shots burst on the player and on LandBottom; above the view they stay.
         Vector3 at = P + Vector3.up / 2;

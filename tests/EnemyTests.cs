@@ -305,7 +305,8 @@ public class EnemyTests : SceneTest
     public void J8_TankRollsInFiresAndFreesTheCamera()
     {
         Game.CameraPause = true;
-        TankSt5 t = Add<TankSt5>(9, P.y + .1f);
+        GameObject prefab = Prefab<TankSt5>();
+        TankSt5 t = At<TankSt5>(prefab, 9, P.y + .1f);
         Assert.Equal("TankSt5", Anim(t));
         Run(3.5f);
         Assert.Equal(4, Pos(t).x, .01f);
@@ -320,6 +321,17 @@ public class EnemyTests : SceneTest
         Assert.False(On(t) || Game.CameraPause);
         Run(2);
         Assert.Equal(0, Shots("BuletDo"));
+
+        // Killed on its way in and taken again from the pool: it rolls the full 7 s again.
+        At<TankSt5>(prefab, 9, P.y + .1f);
+        Run(1);
+        Shoot(t);
+        Assert.Same(t, At<TankSt5>(prefab, 9, P.y + .1f));
+        Run(6.5f);
+        Assert.Equal("TankSt5", Anim(t));
+        Run(1.4f);
+        Assert.Equal("Attack", Anim(t));
+        Assert.Equal(1, Shots("BuletDo"));
     }
 
     [Fact]

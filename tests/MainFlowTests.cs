@@ -77,6 +77,17 @@ public class MainFlowTests : SceneTest
         Tap(KeyCode.Joystick1Button7);
         Assert.True(Game.State[1].activeSelf);
         Assert.True(Game.Player.activeSelf);
+
+        // On a loss, Start goes home only once the lose panel shows.
+        Game.Mang = 1;
+        Player.Xulymang();
+        Run(1);
+        Tap(KeyCode.Joystick1Button7);
+        Assert.False(Game.PanelHome.activeSelf);
+        Run(1.1f);
+        Tap(KeyCode.Joystick1Button7);
+        Assert.True(Game.PanelHome.activeSelf);
+        Assert.False(Game.PanelLose.activeSelf);
     }
 
     [Fact]
@@ -182,10 +193,12 @@ public class MainFlowTests : SceneTest
     public void J19_PauseIsRefusedAfterAWinOrALossAndTheLosePanelGoesHome()
     {
         StartStage1();
-        Game.checkwin = true;
+        Game.CheckWin();
         Game.btnPause();
-        Assert.False(Game.PanelPause.activeSelf);
-        Game.checkwin = false;
+        Game.CheckLose();
+        Assert.False(Game.PanelPause.activeSelf || Game.checklose);
+        Frames(1);
+        MainScene.Click(S.NextButton);
 
         Game.Mang = 1;
         Player.Xulymang();

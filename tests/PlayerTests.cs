@@ -308,6 +308,15 @@ public class PlayerTests : SceneTest
         Run(0.6f);
         Assert.Equal(3, Tagged("danM").Length);
         Assert.Equal("DanF", S.Sound.EffectSound.OneShots.Last().name);
+        // Press, release and press again within 0.2 s: one hold-fire loop, not two.
+        foreach (GameObject g in Tagged("danM")) g.Recycle();
+        Press(KeyCode.Z);
+        Release(KeyCode.Z);
+        Press(KeyCode.Z);
+        Run(0.5f);
+        Assert.Equal(2, Tagged("danM").Length);
+        Release(KeyCode.Z);
+        Run(0.2f);
 
         Player._bulletIndex = 3;
         Bullet4 f = (Bullet4)Fire("danF");
