@@ -27,9 +27,8 @@ public class BoxBoss7Attk : IEnemyBasic
     void CallAngle()
     {
         Direct = (Vector2)(IPlayerController.Instance.transform.position - transform.position);
-        // 57.29578 converts radians to degrees, so the aim angle is in degrees, measured from the
-        // +x axis toward the player.
-        Angle = Mathf.Atan2(Direct.y, Direct.x) * 57.29578f;
+        // The aim angle is in degrees, measured from the +x axis toward the player.
+        Angle = Mathf.Atan2(Direct.y, Direct.x) * Mathf.Rad2Deg;
     }
     void CreateBullet()
     {

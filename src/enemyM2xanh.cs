@@ -75,9 +75,9 @@ public class enemyM2xanh : IEnemyBasic
         if (Random.Range(0, 100) <= 80 && checkdown && transform.position.x > -1.15f && transform.position.x < 1.15f)
         {
             float angle;
-            // 57.29578 converts radians to degrees. A player directly above gives 90.
+            // In degrees: a player directly above gives 90.
             angle = Mathf.Atan2(IPlayerController.Instance.transform.position.y - transform.position.y,
-                IPlayerController.Instance.transform.position.x - transform.position.x) * 57.29578f;
+                IPlayerController.Instance.transform.position.x - transform.position.x) * Mathf.Rad2Deg;
             IGameController.Instance.Bullet.Spawn()
                 .GetComponent<BulletMove>()
                 .InitBulletMap2(transform.position + Vector3.up / 2f, angle);

@@ -68,7 +68,7 @@ public class enemyState4 : IEnemyBasic
         yield return new WaitForSeconds(3f);
         Vector3 direction = IPlayerController.Instance.transform.position - transform.position;
         float firstAngle;
-        firstAngle = Mathf.Atan2(direction.y, direction.x) * 57.29578f;
+        firstAngle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
         BulletMove firstBullet = IGameController.Instance.Bullet.Spawn().GetComponent<BulletMove>();
         // The aim is offset by 10 degrees. A player straight to the right gives 10.
         firstAngle += 10f;
@@ -77,7 +77,7 @@ public class enemyState4 : IEnemyBasic
         // Re-aims at where the player is one second later.
         Vector3 secondDirection = IPlayerController.Instance.transform.position - transform.position;
         float angle;
-        angle = Mathf.Atan2(secondDirection.y, secondDirection.x) * 57.29578f;
+        angle = Mathf.Atan2(secondDirection.y, secondDirection.x) * Mathf.Rad2Deg;
         BulletMove secondBullet = IGameController.Instance.Bullet.Spawn().GetComponent<BulletMove>();
         angle += 10f;
         secondBullet.InitBulletMap2(transform.position, angle);
