@@ -26,7 +26,7 @@ public class BoxBoss7Attk : IEnemyBasic
     }
     void CallAngle()
     {
-        Direct = (Vector2)(IPlayerController.Instance.transform.position - transform.position);
+        Direct = IPlayerController.Instance.transform.position - transform.position;
         // The aim angle is in degrees, measured from the +x axis toward the player.
         Angle = Mathf.Atan2(Direct.y, Direct.x) * Mathf.Rad2Deg;
     }
@@ -34,6 +34,6 @@ public class BoxBoss7Attk : IEnemyBasic
     {
         CallAngle();
         // The bullet starts half a unit above the box.
-        IGameController.Instance.Boss2bullet.Spawn().GetComponent<BulletMove>().InitBullet((Vector2)((Vector3.up / 2) + transform.position), Angle);
+        IGameController.Instance.Boss2bullet.Spawn().GetComponent<BulletMove>().InitBullet(Vector3.up / 2 + transform.position, Angle);
     }
 }

@@ -46,6 +46,6 @@ public class HoaNhadanMap8 : IEnemyBasic
     void CreateBullet()
     {
         CallAngle();
-        IGameController.Instance.buletHoaNhaDan.Spawn().GetComponent<BulletMove>().InitBullet((Vector2)transform.position, Angle);
+        IGameController.Instance.buletHoaNhaDan.Spawn().GetComponent<BulletMove>().InitBullet(transform.position, Angle);
     }
 }
