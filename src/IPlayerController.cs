@@ -977,7 +977,7 @@ public class IPlayerController : MonoBehaviour
         {
             if (check)
             {
-                material.color = new Color(1f, 1f, 1f, 1f);
+                material.color = Color.white;
             }
             else
             {
@@ -987,7 +987,7 @@ public class IPlayerController : MonoBehaviour
             count--;
             yield return new WaitForSeconds(0.1f);
         }
-        material.color = new Color(1f, 1f, 1f, 1f);
+        material.color = Color.white;
         _baove = false;
 
     }
