@@ -35,7 +35,7 @@ public class enemyBossState4Xanh : IEnemyBasic
         // sits at the origin. At exactly x = 0 nothing moves.
         if (transform.position.x > 0)
         {
-            transform.DOLocalMoveX(transform.position.x + (-2.5f), 2.5f).SetEase(Ease.Linear).OnComplete(() =>
+            transform.DOLocalMoveX(transform.position.x - 2.5f, 2.5f).SetEase(Ease.Linear).OnComplete(() =>
               {
                   EnemyAni.Play(Attack);
                   // Ease.InQuart makes the drop start slowly and speed up, like a fall.
@@ -51,7 +51,7 @@ public class enemyBossState4Xanh : IEnemyBasic
         }
         else if (transform.position.x < 0)
         {
-            transform.DOLocalMoveX(transform.position.x + (2.5f), 2.5f).SetEase(Ease.Linear).OnComplete(() =>
+            transform.DOLocalMoveX(transform.position.x + 2.5f, 2.5f).SetEase(Ease.Linear).OnComplete(() =>
               {
                   EnemyAni.Play(Attack);
                   transform.DOLocalMoveY(this.transform.position.y - 6, 3).SetEase(Ease.InQuart).OnComplete(() =>

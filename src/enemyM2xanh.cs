@@ -74,9 +74,8 @@ public class enemyM2xanh : IEnemyBasic
         // Random.Range with ints returns 0..99, so <= 80 passes 81 times in 100.
         if (Random.Range(0, 100) <= 80 && checkdown && transform.position.x > -1.15f && transform.position.x < 1.15f)
         {
-            float angle;
             // In degrees: a player directly above gives 90.
-            angle = Mathf.Atan2(IPlayerController.Instance.transform.position.y - transform.position.y,
+            float angle = Mathf.Atan2(IPlayerController.Instance.transform.position.y - transform.position.y,
                 IPlayerController.Instance.transform.position.x - transform.position.x) * Mathf.Rad2Deg;
             IGameController.Instance.Bullet.Spawn()
                 .GetComponent<BulletMove>()

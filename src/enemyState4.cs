@@ -39,7 +39,7 @@ public class enemyState4 : IEnemyBasic
         // At exactly x = 0 it neither moves nor flips, but it still attacks.
         if (transform.position.x > 0)
         {
-            transform.DOLocalMoveX(transform.position.x + -1f, 1f).SetEase(Ease.Linear).OnComplete(() =>
+            transform.DOLocalMoveX(transform.position.x - 1f, 1f).SetEase(Ease.Linear).OnComplete(() =>
             {
                 EnemyAni.Play(Attack);
             });
@@ -67,8 +67,7 @@ public class enemyState4 : IEnemyBasic
     {
         yield return new WaitForSeconds(3f);
         Vector3 direction = IPlayerController.Instance.transform.position - transform.position;
-        float firstAngle;
-        firstAngle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+        float firstAngle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
         BulletMove firstBullet = IGameController.Instance.Bullet.Spawn().GetComponent<BulletMove>();
         // The aim is offset by 10 degrees. A player straight to the right gives 10.
         firstAngle += 10f;
@@ -76,8 +75,7 @@ public class enemyState4 : IEnemyBasic
         yield return new WaitForSeconds(1f);
         // Re-aims at where the player is one second later.
         Vector3 secondDirection = IPlayerController.Instance.transform.position - transform.position;
-        float angle;
-        angle = Mathf.Atan2(secondDirection.y, secondDirection.x) * Mathf.Rad2Deg;
+        float angle = Mathf.Atan2(secondDirection.y, secondDirection.x) * Mathf.Rad2Deg;
         BulletMove secondBullet = IGameController.Instance.Bullet.Spawn().GetComponent<BulletMove>();
         angle += 10f;
         secondBullet.InitBulletMap2(transform.position, angle);
@@ -85,7 +83,7 @@ public class enemyState4 : IEnemyBasic
         EnemyAni.Play(Run);
         if (transform.position.x > 0)
         {
-            transform.DOLocalMoveX(transform.position.x + -5f, 6f).SetEase(Ease.Linear).OnComplete(() =>
+            transform.DOLocalMoveX(transform.position.x - 5f, 6f).SetEase(Ease.Linear).OnComplete(() =>
             {
                 gameObject.SetActive(false);
             });
