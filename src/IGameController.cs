@@ -169,7 +169,6 @@ public class IGameController : MonoBehaviour
         // Places the player 2.5 units inside the left edge of the camera view, one orthographic
         // size above centre. With aspect 1.78 and size 5 that is about (-6.4, 5).
         Player.transform.position = new Vector3(-Camera.main.aspect * Camera.main.orthographicSize + 2.5f, Camera.main.orthographicSize, transform.position.z);
-#pragma warning disable 
         IPlayerController.Instance.PlayerReSet();
         IPlayerController.Instance._bulletIndex = 0;
         IPlayerController.Instance.AnItemR = false;
@@ -306,7 +305,7 @@ public class IGameController : MonoBehaviour
         {
             if (callback != null)
                 callback();
-        });;
+        });
         }
         else if (level == 2)
         {
@@ -314,7 +313,7 @@ public class IGameController : MonoBehaviour
         {
             if (callback != null)
                 callback();
-        });;
+        });
         }
         else if (level == 3)
         {
@@ -322,7 +321,7 @@ public class IGameController : MonoBehaviour
         {
             if (callback != null)
                 callback();
-        });;
+        });
         }
         else if (level == 4)
         {
@@ -330,7 +329,7 @@ public class IGameController : MonoBehaviour
         {
             if (callback != null)
                 callback();
-        });;
+        });
         }
         else if (level == 5)
         {
@@ -338,7 +337,7 @@ public class IGameController : MonoBehaviour
         {
             if (callback != null)
                 callback();
-        });;
+        });
         }
         else if (level == 6)
         {
@@ -346,7 +345,7 @@ public class IGameController : MonoBehaviour
         {
             if (callback != null)
                 callback();
-        });;
+        });
         }
         else if (level == 7)
         {
@@ -354,7 +353,7 @@ public class IGameController : MonoBehaviour
         {
             if (callback != null)
                 callback();
-        });;
+        });
         }
         else if (level == 8)
         {
@@ -362,7 +361,7 @@ public class IGameController : MonoBehaviour
         {
             if (callback != null)
                 callback();
-        });;
+        });
         }
         TxtMangLose.text = Mang.ToString();
         TxtMangWin.text = Mang.ToString();
