@@ -349,10 +349,7 @@ public class IPlayerController : MonoBehaviour
             }
             if (!_isJumping && !falling && !jump_down)
             {
-                if (!_isJumping && !falling && !jump_down)
-                {
-                    ani = 6;
-                }
+                ani = 6;
             }
         }
         else if (angle >= -157.5f && angle < -112.5f)
@@ -870,7 +867,7 @@ public class IPlayerController : MonoBehaviour
         yield return new WaitForSeconds(2f);
         // The boss is spawned 2 s after the trigger so that the one-second camera move has
         // finished.
-        ObjectPoolExtensions.Spawn(IGameController.Instance.BossState3, new Vector3(0f, 68.71001f, 0));
+        IGameController.Instance.BossState3.Spawn(new Vector3(0f, 68.71001f, 0));
     }
     IEnumerator SinhBossState5()
     {
@@ -878,7 +875,7 @@ public class IPlayerController : MonoBehaviour
         yield return new WaitForSeconds(2f);
         if (IGameController.Instance.level == 5)
         {
-            ObjectPoolExtensions.Spawn(IGameController.Instance.BossState5, new Vector3(138.58f, 2.19f, 0));
+            IGameController.Instance.BossState5.Spawn(new Vector3(138.58f, 2.19f, 0));
         }
     }
 
