@@ -29,15 +29,15 @@ public class Gun1 : IEnemyBasic
         // On level 3 distance is measured along y instead of x. Once closed the turret never
         // reopens until re-enabled.
         if (isClose || IPlayerController.Instance == null) { return; }
-        float helthPlayer = IGameController.Instance.level == 3 ? IPlayerController.Instance.transform.position.y - transform.position.y : IPlayerController.Instance.transform.position.x - transform.position.x;
+        float playerDistance = IGameController.Instance.level == 3 ? IPlayerController.Instance.transform.position.y - transform.position.y : IPlayerController.Instance.transform.position.x - transform.position.x;
         // Signed test: only a player far past the turret closes it; a player far behind leaves it
         // idle.
-        if (helthPlayer > Camera.main.orthographicSize * Camera.main.aspect)
+        if (playerDistance > Camera.main.orthographicSize * Camera.main.aspect)
         {
             EnemyAni.Play("Gun1_Close");
             isClose = true;
         }
-        else if (Mathf.Abs(helthPlayer) <= Camera.main.orthographicSize * Camera.main.aspect && !isActive)
+        else if (Mathf.Abs(playerDistance) <= Camera.main.orthographicSize * Camera.main.aspect && !isActive)
         {
             EnemyAni.Play("Gun1_Open");
             isActive = true;

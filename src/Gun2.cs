@@ -28,15 +28,15 @@ public class Gun2 : IEnemyBasic
     public override void Update()
     {
         if (isClose || IPlayerController.Instance == null) { return; }
-        float helthPlayer = IGameController.Instance.level==3? IPlayerController.Instance.transform.position.y - transform.position.y: IPlayerController.Instance.transform.position.x - transform.position.x;
+        float playerDistance = IGameController.Instance.level==3? IPlayerController.Instance.transform.position.y - transform.position.y: IPlayerController.Instance.transform.position.x - transform.position.x;
         // Hides one unit earlier than Gun1 and disables itself when the hide tween ends, so it
         // does not come back until re-enabled.
-        if (helthPlayer >= Camera.main.orthographicSize * Camera.main.aspect - 1)
+        if (playerDistance >= Camera.main.orthographicSize * Camera.main.aspect - 1)
         {
             transform.DOScaleY(0, 0.5f).OnComplete(() => { gameObject.SetActive(false); });
             isClose = true;
         }
-        else if (Mathf.Abs(helthPlayer) <= Camera.main.orthographicSize * Camera.main.aspect && !isActive)
+        else if (Mathf.Abs(playerDistance) <= Camera.main.orthographicSize * Camera.main.aspect && !isActive)
         {
             transform.DOScaleY(1, 0.5f);
             isActive = true;

@@ -15,8 +15,8 @@ public class IEnemy1Attack : IEnemyBasic
 
     public override void Update()
     {
-        float helthPlayer = IGameController.Instance.level==3? Mathf.Abs(transform.position.y - IPlayerController.Instance.transform.position.y): Mathf.Abs(transform.position.x - IPlayerController.Instance.transform.position.x);
-        if (helthPlayer <= 7f)
+        float playerDistance = IGameController.Instance.level==3? Mathf.Abs(transform.position.y - IPlayerController.Instance.transform.position.y): Mathf.Abs(transform.position.x - IPlayerController.Instance.transform.position.x);
+        if (playerDistance <= 7f)
         {
             CountTimeAttack += Time.deltaTime;
             if (CountTimeAttack >= 3)
