@@ -47,7 +47,7 @@ public class DaLan : IEnemyBasic
         yield return new WaitForSeconds(.2f);
         float elapsed = 0.0f;
 
-        Vector3 originalCamPos = this.transform.position;
+        Vector3 originalPos = this.transform.position;
         // The shake lasts 1.5 seconds, but percentComplete is elapsed divided by 3, so it reaches
         // at most 0.5.
         while (elapsed < 1.5f)
@@ -62,14 +62,14 @@ public class DaLan : IEnemyBasic
             float x = Random.value * 2.0f - 1.0f;
             // The horizontal offset is at most ±shake, so ±0.02 units when started from OnEnable.
             x *= shake * damper;
-            this.transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y, originalCamPos.z);
+            this.transform.position = new Vector3(originalPos.x + x, originalPos.y, originalPos.z);
 
             yield return null;
         }
 
         // The rock is put back at its start point before physics takes over, so the jitter doesn't
         // carry into the fall.
-        this.transform.position = originalCamPos;
+        this.transform.position = originalPos;
         _ani.enabled = true;
         _rigidbody.isKinematic = false;
         colider.enabled = true;

@@ -38,28 +38,28 @@ public class HoatCanh :MonoBehaviour
         IGameController.Instance.JoyStickControl.SetActive(true);
         IGameController.Instance.checkwin = false;
         int leveMap = IGameController.Instance.level;
-        int linen = IGameController.Instance.status_map2;
+        int statusMap2 = IGameController.Instance.status_map2;
         // Only levels 2 and 4 have segments; status_map2 of 0 or below calls CheckWin.
         switch (leveMap)
         {
             case 2:
-                if (linen == 1)
+                if (statusMap2 == 1)
                 {
                     IGameController.Instance.Nencua2.Spawn();
                 }
-                else if (linen == 2)
+                else if (statusMap2 == 2)
                 {
                     IGameController.Instance.Nencua3.Spawn();
                 }
-                else if (linen == 3)
+                else if (statusMap2 == 3)
                 {
                     IGameController.Instance.Nencua4.Spawn();
                 }
-                else if (linen == 4)
+                else if (statusMap2 == 4)
                 {
                     IGameController.Instance.Nencua5.Spawn();
                 }
-                else if (linen > 4)
+                else if (statusMap2 > 4)
                 {
                     SoundManagerController.Instance.BackgroundSound.clip = SoundManagerController.Instance.SoundBoss2;
                     SoundManagerController.Instance.PlayBackgoundSound(true,1);
@@ -73,35 +73,35 @@ public class HoatCanh :MonoBehaviour
                 }
                 break;
             case 4:
-                if (linen == 1)
+                if (statusMap2 == 1)
                 {
                     IGameController.Instance.Cua2.Spawn();
                 }
-                else if (linen == 2)
+                else if (statusMap2 == 2)
                 {
                     IGameController.Instance.Cua3.Spawn();
                 }
-                else if (linen == 3)
+                else if (statusMap2 == 3)
                 {
                     IGameController.Instance.Cua4.Spawn();
                 }
-                else if (linen == 4)
+                else if (statusMap2 == 4)
                 {
                     IGameController.Instance.Cua5.Spawn();
                 }
-                else if (linen == 5)
+                else if (statusMap2 == 5)
                 {
                     IGameController.Instance.Cua6.Spawn();
                 }
-                else if (linen == 6)
+                else if (statusMap2 == 6)
                 {
                     IGameController.Instance.Cua7.Spawn();
                 }
-                else if (linen == 7)
+                else if (statusMap2 == 7)
                 {
                     IGameController.Instance.Cua8.Spawn();
                 }
-                else if (linen > 7)
+                else if (statusMap2 > 7)
                 {
 
                     SoundManagerController.Instance.BackgroundSound.clip = SoundManagerController.Instance.SoundBoss2;

@@ -67,7 +67,7 @@ public class JoytickControl : MonoBehaviour, IPointerUpHandler, IPointerDownHand
     }
     private void Update()
     {
-            var p = Input.GetAxisRaw("Horizontal");
+            var h = Input.GetAxisRaw("Horizontal");
             var v = Input.GetAxisRaw("Vertical");
 
         if (!_onDrag)
@@ -96,11 +96,11 @@ public class JoytickControl : MonoBehaviour, IPointerUpHandler, IPointerDownHand
         // Radius circle, e.g. Radius 60 gives (42.4, 42.4).
         if (v >= .5f)
         {
-            if (p >= .5f)
+            if (h >= .5f)
             {
                 Thumb.anchoredPosition = Joytick.anchoredPosition + (Vector2.up + Vector2.right).normalized * Radius;
             }
-            else if (p <= -.5f)
+            else if (h <= -.5f)
             {
                 Thumb.anchoredPosition = Joytick.anchoredPosition + (Vector2.up + Vector2.left).normalized * Radius;
             }
@@ -114,11 +114,11 @@ public class JoytickControl : MonoBehaviour, IPointerUpHandler, IPointerDownHand
         }
         else if (v <= -.5f)
         {
-            if (p >= .5f)
+            if (h >= .5f)
             {
                 Thumb.anchoredPosition = Joytick.anchoredPosition + (Vector2.down + Vector2.right).normalized * Radius;
             }
-            else if (p <= -.5f)
+            else if (h <= -.5f)
             {
                 Thumb.anchoredPosition = Joytick.anchoredPosition + (Vector2.down + Vector2.left).normalized * Radius;
             }
@@ -130,7 +130,7 @@ public class JoytickControl : MonoBehaviour, IPointerUpHandler, IPointerDownHand
             Delta.Normalize();
             OnMove.Invoke();
         }
-        else if (p <= -.5f)
+        else if (h <= -.5f)
         {
             // v is already between -0.5 and 0.5 here, and the line after this block sets straight
             // left anyway.
@@ -152,7 +152,7 @@ public class JoytickControl : MonoBehaviour, IPointerUpHandler, IPointerDownHand
             Delta.Normalize();
             OnMove.Invoke();
         }
-        else if (p >= .5f)
+        else if (h >= .5f)
         {
             // v is already between -0.5 and 0.5 here, so only the else branch can run.
             if (v >= .5f)
