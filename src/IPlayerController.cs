@@ -38,7 +38,7 @@ public class IPlayerController : MonoBehaviour
         // Half the visible width in world units. For example, a 16:9 camera with orthographic size
         // 5 gives 1.78 * 5 = 8.9, which is the horizontal clamp range either side of the camera.
         _camW = Camera.main.aspect * Camera.main.orthographicSize;
-        material = GetComponent<SpriteRenderer>();
+        _spriteRenderer = GetComponent<SpriteRenderer>();
 
         _rigid = GetComponent<Rigidbody2D>();
         _ani = GetComponent<Animator>();
@@ -246,9 +246,9 @@ public class IPlayerController : MonoBehaviour
             _giuban = false;
         }
     }
-    private SpriteRenderer material;
+    private SpriteRenderer _spriteRenderer;
 
-    bool _is;
+    bool _isJoytickMoving;
     private bool _isMovingDown;
     private bool _attack, _isMoving, _isCheoUp, _isCheoDown, _isUp, jump_down, falling;
     public bool _isDown;
@@ -265,7 +265,7 @@ public class IPlayerController : MonoBehaviour
             return;
         }
         // Every direction flag is cleared first, so only the current sector's flag survives. This
-        // also arms _is so that EndMove will do its reset.
+        // also arms _isJoytickMoving so that EndMove will do its reset.
         EndJoy();
         float angle = move.GetAngle();
         if (angle >= -22.5f && angle < 22.5f)
@@ -384,8 +384,8 @@ public class IPlayerController : MonoBehaviour
 
     }
     /// <summary>
-    /// Sets _is so that a later EndMove knows a stick gesture is in progress and resets exactly
-    /// once.
+    /// Sets _isJoytickMoving so that a later EndMove knows a stick gesture is in progress and
+    /// resets exactly once.
     /// </summary>
     private void EndJoy()
     {
@@ -395,13 +395,13 @@ public class IPlayerController : MonoBehaviour
         _isUp = false;
         _isDown = false;
 
-        _is = true;
+        _isJoytickMoving = true;
     }
     public void EndMove()
     {
-        if (_is)
+        if (_isJoytickMoving)
         {
-            _is = false;
+            _isJoytickMoving = false;
             _isMoving = false;
             _isCheoDown = false;
             _isCheoUp = false;
@@ -466,8 +466,8 @@ public class IPlayerController : MonoBehaviour
         {
             // Looks up to 20 units below for something to land on. JumpDown starts once per
             // matching hit, so several surfaces below start several overlapping drops.
-            RaycastHit2D[] sonic = Physics2D.RaycastAll(transform.position + Vector3.down * 0.5f, Vector2.down, 20.0f, GroundMask);
-            foreach (RaycastHit2D item in sonic)
+            RaycastHit2D[] hits = Physics2D.RaycastAll(transform.position + Vector3.down * 0.5f, Vector2.down, 20.0f, GroundMask);
+            foreach (RaycastHit2D item in hits)
             {
                 if (item)
                 {
@@ -974,17 +974,17 @@ public class IPlayerController : MonoBehaviour
         {
             if (check)
             {
-                material.color = Color.white;
+                _spriteRenderer.color = Color.white;
             }
             else
             {
-                material.color = new Color(1f, 0.5f, 0.5f, 1f);
+                _spriteRenderer.color = new Color(1f, 0.5f, 0.5f, 1f);
             }
             check = !check;
             count--;
             yield return new WaitForSeconds(0.1f);
         }
-        material.color = Color.white;
+        _spriteRenderer.color = Color.white;
         _baove = false;
 
     }
