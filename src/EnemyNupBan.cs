@@ -67,8 +67,7 @@ public class EnemyNupBan : IEnemyBasic
         // here.
         if (HpEnemy <= 0)
         {
-            var state = IGameController.Instance.EffectEnemy2Die.Spawn(transform.position);
-            state.GetComponent<Rigidbody2D>().velocity = new Vector2(1f, 4f);
+            IGameController.Instance.EffectEnemy2Die.Spawn(transform.position).GetComponent<Rigidbody2D>().velocity = new Vector2(1f, 4f);
             gameObject.SetActive(false);
         }
     }

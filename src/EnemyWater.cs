@@ -68,8 +68,7 @@ public class EnemyWater : IEnemyBasic
         base.OnTriggerEnter2D(other);
         if (HpEnemy <= 0)
         {
-            var state = IGameController.Instance.EnemyDieEffect.Spawn(transform.position);
-            state.GetComponent<Rigidbody2D>().velocity = new Vector2(1f, 4f);
+            IGameController.Instance.EnemyDieEffect.Spawn(transform.position).GetComponent<Rigidbody2D>().velocity = new Vector2(1f, 4f);
             gameObject.SetActive(false);
         }
     }

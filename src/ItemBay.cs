@@ -7,7 +7,7 @@ public class ItemBay : IEnemyBasic
 {
     public float speed;
     bool check;
-    Vector3 post;
+    Vector3 Direct;
     public byte loaiDan = 1;
     private Vector2 v2 = new Vector2(2, 6);
     public override void OnEnable()
@@ -19,7 +19,7 @@ public class ItemBay : IEnemyBasic
 
     public override void Update()
     {
-        transform.Translate(post * Time.deltaTime * speed);
+        transform.Translate(Direct * Time.deltaTime * speed);
 
 
         base.Update();
@@ -39,11 +39,11 @@ public class ItemBay : IEnemyBasic
             // and up-right.
             if (IGameController.Instance.level != 3)
             {
-                post = new Vector3(1, -1, 0);
+                Direct = new Vector3(1, -1, 0);
             }
             else
             {
-                post = new Vector3(1, 1, 0);
+                Direct = new Vector3(1, 1, 0);
             }
             check = false;
             return;
@@ -52,11 +52,11 @@ public class ItemBay : IEnemyBasic
         {
             if (IGameController.Instance.level != 3)
             {
-                post = new Vector3(1, 1, 0);
+                Direct = new Vector3(1, 1, 0);
             }
             else
             {
-                post = new Vector3(-1, 1, 0);
+                Direct = new Vector3(-1, 1, 0);
             }
             check = true;
             return;
@@ -72,34 +72,28 @@ public class ItemBay : IEnemyBasic
             // recycles the capsule.
             if (loaiDan == 1)
             {
-                Rigidbody2D _rg = IGameController.Instance.ItemDanM.Spawn(transform.position).GetComponent<Rigidbody2D>();
                 // Every dropped item gets the same (2, 6) launch velocity.
-                _rg.velocity = v2;
+                IGameController.Instance.ItemDanM.Spawn(transform.position).GetComponent<Rigidbody2D>().velocity = v2;
             }
             else if (loaiDan == 2)
             {
-                Rigidbody2D _rg = IGameController.Instance.ItemDanF.Spawn(transform.position).GetComponent<Rigidbody2D>();
-                _rg.velocity = v2;
+                IGameController.Instance.ItemDanF.Spawn(transform.position).GetComponent<Rigidbody2D>().velocity = v2;
             }
             else if (loaiDan == 3)
             {
-                Rigidbody2D _rg = IGameController.Instance.ItemDanS.Spawn(transform.position).GetComponent<Rigidbody2D>();
-                _rg.velocity = v2;
+                IGameController.Instance.ItemDanS.Spawn(transform.position).GetComponent<Rigidbody2D>().velocity = v2;
             }
             else if (loaiDan == 4)
             {
-                Rigidbody2D _rg = IGameController.Instance.ItemDanR.Spawn(transform.position).GetComponent<Rigidbody2D>();
-                _rg.velocity = v2;
+                IGameController.Instance.ItemDanR.Spawn(transform.position).GetComponent<Rigidbody2D>().velocity = v2;
             }
             else if (loaiDan == 5)
             {
-                Rigidbody2D _rg = IGameController.Instance.ItemDanL.Spawn(transform.position).GetComponent<Rigidbody2D>();
-                _rg.velocity = v2;
+                IGameController.Instance.ItemDanL.Spawn(transform.position).GetComponent<Rigidbody2D>().velocity = v2;
             }
             else if (loaiDan == 6)
             {
-                Rigidbody2D _rg = IGameController.Instance.ItemDanB.Spawn(transform.position).GetComponent<Rigidbody2D>();
-                _rg.velocity = v2;
+                IGameController.Instance.ItemDanB.Spawn(transform.position).GetComponent<Rigidbody2D>().velocity = v2;
             }
             // "danL" bullets are left alive and pass through.
             if (other.tag != "danL")

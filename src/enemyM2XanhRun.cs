@@ -58,24 +58,24 @@ public class enemyM2XanhRun : IEnemyBasic
             {
                 if (IGameController.Instance.status_map2 == 1)
                 {
-                    GameObject gameObject = IGameController.Instance.ItemDanR.Spawn(transform.position);
-                    gameObject.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
-                    gameObject.transform.DOScale(Vector3.one, 1f);
-                    gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.position.x, 4f);
+                    GameObject item = IGameController.Instance.ItemDanR.Spawn(transform.position);
+                    item.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+                    item.transform.DOScale(Vector3.one, 1f);
+                    item.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.position.x, 4f);
                 }
                 else if (IGameController.Instance.status_map2 == 2 || IGameController.Instance.status_map2 == 4)
                 {
-                    GameObject gameObject = IGameController.Instance.ItemDanM.Spawn(transform.position);
-                    gameObject.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
-                    gameObject.transform.DOScale(Vector3.one, 1f);
-                    gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.position.x, 4f);
+                    GameObject item = IGameController.Instance.ItemDanM.Spawn(transform.position);
+                    item.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+                    item.transform.DOScale(Vector3.one, 1f);
+                    item.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.position.x, 4f);
                 }
                 else if (IGameController.Instance.status_map2 == 5)
                 {
-                    GameObject gameObject = IGameController.Instance.ItemDanF.Spawn(transform.position);
-                    gameObject.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
-                    gameObject.transform.DOScale(Vector3.one, 1f);
-                    gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.position.x, 4f);
+                    GameObject item = IGameController.Instance.ItemDanF.Spawn(transform.position);
+                    item.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+                    item.transform.DOScale(Vector3.one, 1f);
+                    item.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.position.x, 4f);
                 }
             }
         }

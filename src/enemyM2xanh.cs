@@ -100,26 +100,26 @@ public class enemyM2xanh : IEnemyBasic
             {
                 if (IGameController.Instance.status_map2 == 1)
                 {
-                    GameObject gameObject = IGameController.Instance.ItemDanR.Spawn(transform.position);
+                    GameObject item = IGameController.Instance.ItemDanR.Spawn(transform.position);
                     // The item grows from 0.6 to full scale over one second while it is launched
                     // upward at 4.
-                    gameObject.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
-                    gameObject.transform.DOScale(Vector3.one, 1f);
-                    gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.position.x, 4f);
+                    item.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+                    item.transform.DOScale(Vector3.one, 1f);
+                    item.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.position.x, 4f);
                 }
                 else if (IGameController.Instance.status_map2 == 2 || IGameController.Instance.status_map2 == 4)
                 {
-                    GameObject gameObject = IGameController.Instance.ItemDanM.Spawn(transform.position);
-                    gameObject.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
-                    gameObject.transform.DOScale(Vector3.one, 1f);
-                    gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.position.x, 4f);
+                    GameObject item = IGameController.Instance.ItemDanM.Spawn(transform.position);
+                    item.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+                    item.transform.DOScale(Vector3.one, 1f);
+                    item.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.position.x, 4f);
                 }
                 else if (IGameController.Instance.status_map2 == 5)
                 {
-                    GameObject gameObject = IGameController.Instance.ItemDanF.Spawn(transform.position);
-                    gameObject.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
-                    gameObject.transform.DOScale(Vector3.one, 1f);
-                    gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.position.x, 4f);
+                    GameObject item = IGameController.Instance.ItemDanF.Spawn(transform.position);
+                    item.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+                    item.transform.DOScale(Vector3.one, 1f);
+                    item.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.position.x, 4f);
                 }
             }
         }
