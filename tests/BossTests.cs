@@ -4,7 +4,7 @@ using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
-// Bosses and stage ends (J13 to J17): each boss is built as its prefab would be, then run.
+// Bosses and stage ends: each boss is built as its prefab would be, then run.
 public class BossTests : SceneTest
 {
     // A prefab part with an animator and a sprite; under a parent it wakes with its root.
@@ -173,7 +173,7 @@ public class BossTests : SceneTest
     }
 
     [Fact]
-    public void J13_Stage1BossGunsLobShotsThenItFallsApart()
+    public void Stage1BossGunsLobShotsThenItFallsApart()
     {
         StartStage1();
         Boss1Controll boss = Boss1(2);
@@ -211,7 +211,7 @@ public class BossTests : SceneTest
     }
 
     [Fact]
-    public void J14_Stage2GatesScenesBossAndWalkOutWin()
+    public void Stage2GatesScenesBossAndWalkOutWin()
     {
         ToStage(2, 2);
         Animator bg = Scene(2);
@@ -287,7 +287,7 @@ public class BossTests : SceneTest
     }
 
     [Fact]
-    public void J14_Stage4SegmentLightsAndBossState4Win()
+    public void Stage4SegmentLightsAndBossState4Win()
     {
         ToStage(4, 2);
         Scene(4);
@@ -332,7 +332,7 @@ public class BossTests : SceneTest
     }
 
     [Fact]
-    public void J15_Stage3BossHandsAndFanShootJumpWins()
+    public void Stage3BossHandsAndFanShootJumpWins()
     {
         ToStage(3, 3);
         Land(Game.State[2].transform, 63.5f);
@@ -404,7 +404,7 @@ public class BossTests : SceneTest
     }
 
     [Fact]
-    public void J16_Stage5BossVolleysMovesAndBlastsTheDoor()
+    public void Stage5BossVolleysMovesAndBlastsTheDoor()
     {
         ToStage(5, 128);
         Game.BossState5 = Foe<Boss_St5>("Boss5", null, 0, 0, 2).gameObject;
@@ -444,7 +444,7 @@ public class BossTests : SceneTest
     }
 
     [Fact]
-    public void J17_Stages6To8BossesAttackAndDie()
+    public void Stages6To8BossesAttackAndDie()
     {
         ToStage(6, 85);
         BossState6Controll b6 = Foe<BossState6Controll>("Boss6", null, 0, 0, 1);

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Enemy jobs J7 to J11, on stage 1 with the player standing at P, the start's blink over.</summary>
+/// <summary>Enemies, on stage 1 with the player standing at P, the start's blink over.</summary>
 public class EnemyTests : SceneTest
 {
     readonly Vector3 P;
@@ -104,7 +104,7 @@ public class EnemyTests : SceneTest
         => new RuntimeAnimatorController().AddEvent(state, time, method);
 
     [Fact]
-    public void J7_KillsScoreKeepBestAndEvery30GiveALife()
+    public void KillsScoreKeepBestAndEvery30GiveALife()
     {
         GameObject prefab = Prefab<IEnemyBasic>(1);
         IEnemyBasic e = At<IEnemyBasic>(prefab, 2, -2.4f);
@@ -148,7 +148,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J8_Gun1OpensFiresAndClosesOncePassed()
+    public void Gun1OpensFiresAndClosesOncePassed()
     {
         Gun1 g = Add<Gun1>(P.x + 5, P.y + 1.5f, 1, s => s.time = 1);
         Frames(1);
@@ -189,7 +189,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J8_Gun2GrowsFiresBurstsAndHides()
+    public void Gun2GrowsFiresBurstsAndHides()
     {
         Gun2 g = Add<Gun2>(P.x + 8, P.y + 1.5f);
         Assert.Equal(0, g.transform.localScale.y);
@@ -205,7 +205,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J8_SoldiersFireAtThePlayerAndDie()
+    public void SoldiersFireAtThePlayerAndDie()
     {
         // The crouching shooter's body is below its muzzle.
         EnemyNupBan nup = Add<EnemyNupBan>(P.x + 6.5f, P.y + 1.5f, 0, s => s.GetComponent<Collider2D>().offset = Vector2.down / 2);
@@ -227,7 +227,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J8_CannonAndEyeFire()
+    public void CannonAndEyeFire()
     {
         enemyPhaoSt5 cannon = Add<enemyPhaoSt5>(P.x + 6, P.y + 1.5f);
         MatthanBanDan eye = Add<MatthanBanDan>(P.x + 3, P.y + 3);
@@ -242,7 +242,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J8_HoaNhadanEventFires()
+    public void HoaNhadanEventFires()
     {
         HoaNhadanMap8 e = Add<HoaNhadanMap8>(P.x + 3, P.y + 2, 0, s =>
             s.GetComponent<Animator>().runtimeAnimatorController = Event("Attack", .3f, "CreateBullet"));
@@ -254,7 +254,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J8_DragonSpitsAndItsDeathOpensTheWall()
+    public void DragonSpitsAndItsDeathOpensTheWall()
     {
         GameObject wall = Block("Wall", P.x + 8, 0, 1, 6);
         wall.SetActive(false);
@@ -278,7 +278,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J8_WaterEnemySurfacesAndItsShotBursts()
+    public void WaterEnemySurfacesAndItsShotBursts()
     {
         Sprite under = new Sprite("Under", Vector2.up), up = new Sprite("Up", Vector2.up);
         EnemyWater w = Add<EnemyWater>(P.x + 4, P.y, 1, s => s.Sprites = new[] { under, up }, circle: true);
@@ -302,7 +302,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J8_TankRollsInFiresAndFreesTheCamera()
+    public void TankRollsInFiresAndFreesTheCamera()
     {
         Game.CameraPause = true;
         GameObject prefab = Prefab<TankSt5>();
@@ -335,7 +335,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J9_RunnerJumpsOrTurnsAtLedgesTurnsAtWallsDiesOnHitsAndInWater()
+    public void RunnerJumpsOrTurnsAtLedgesTurnsAtWallsDiesOnHitsAndInWater()
     {
         Block("Land", 3, 0, 6, 1);
         Block("Land", 5.8f, 1.5f, .4f, 2);
@@ -371,7 +371,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J9_SpawnerRunsUntilEndspawn()
+    public void SpawnerRunsUntilEndspawn()
     {
         GameObject go = MainScene.Prefab("Spawner", "Untagged", typeof(ISpawnEnemy2));
         go.GetComponent<ISpawnEnemy2>().EnemyPrefab = MainScene.Prefab("Runner", "enemy");
@@ -391,7 +391,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J9_Map2SpawnerCapsWavesAndRestarts()
+    public void Map2SpawnerCapsWavesAndRestarts()
     {
         GameObject go = MainScene.Prefab("Spawner2", "Untagged", typeof(ISpawnEnemyMap2));
         go.transform.position = new Vector3(1, 2);
@@ -416,7 +416,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J9_Map2JumperHopsFiresScoresLeaves()
+    public void Map2JumperHopsFiresScoresLeaves()
     {
         enemyM2xanh k = Add<enemyM2xanh>(0, P.y, 0, s => s.Boxdung = s.transform, legs: true);
         Shoot(k).Recycle();
@@ -436,7 +436,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J9_Map2RunnerCrossesAndDropsByStatus()
+    public void Map2RunnerCrossesAndDropsByStatus()
     {
         enemyM2XanhRun run = Add<enemyM2XanhRun>(-1, P.y, 0, s => s.speed = 1, legs: true);
         Assert.True(run.sprite.flipX);
@@ -456,7 +456,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J9_Stage4WalkersActAndReturn()
+    public void Stage4WalkersActAndReturn()
     {
         enemyState4 a = Add<enemyState4>(3, -1, 0, s => { s.Time = .5f; s.Run = "run"; s.Attack = "attack"; });
         enemyBossState4Xanh b = Add<enemyBossState4Xanh>(-3, 1, 0, s => { s.Time = .5f; s.Run = "run"; s.Attack = "attack"; });
@@ -481,7 +481,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J9_Boss8MinionsPopSlideAndRecycle()
+    public void Boss8MinionsPopSlideAndRecycle()
     {
         EnemyBoss8 top = Add<EnemyBoss8>(5, 3, 0, s => s.isTop = true), bottom = Add<EnemyBoss8>(5, -1);
         Assert.Equal(180, top.transform.eulerAngles.z, .001f);
@@ -495,7 +495,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J10_RockShakesFallsBouncesIsCulled()
+    public void RockShakesFallsBouncesIsCulled()
     {
         Game.DaLan = Prefab<DaLan>(0, s => s.gameObject.AddComponent<Rigidbody2D>(), circle: true);
         DaLan d = At<DaLan>(Game.DaLan, 0, 2);
@@ -520,7 +520,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J10_BridgeCollapsesAndRebuilds()
+    public void BridgeCollapsesAndRebuilds()
     {
         GameObject bridge = MainScene.Prefab("CayCau", "Untagged", typeof(CayCau));
         bridge.transform.position = P;
@@ -543,7 +543,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J10_TrapsAttackNearAndTheWallBreaks()
+    public void TrapsAttackNearAndTheWallBreaks()
     {
         DinhbaControll spikes = Add<DinhbaControll>(P.x + 10, P.y + 3, 0, s => s.SpeedAtk = 2);
         TuongGaiControll wall = Add<TuongGaiControll>(P.x + 4, P.y + .1f, 1);
@@ -563,7 +563,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J10_LoadingASectionRestoresEnemies()
+    public void LoadingASectionRestoresEnemies()
     {
         GameObject section = MainScene.Prefab("Section", "Untagged", typeof(LoadMapControll));
         GameObject enemy = Prefab<IEnemyBasic>();
@@ -577,7 +577,7 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void J11_CapsuleZigzagsBoxOpensAndBothDropTheirTypeWhenShot()
+    public void CapsuleZigzagsBoxOpensAndBothDropTheirTypeWhenShot()
     {
         ItemBay bay = At<ItemBay>(Game.ItemBay, 0, 0);
         Run(.6f);

@@ -31,7 +31,7 @@ public class MainFlowTests : SceneTest
     }
 
     [Fact]
-    public void J1_StartButtonShowsTheTitleThenStageOne()
+    public void StartButtonShowsTheTitleThenStageOne()
     {
         MainScene.Click(S.StartButton);
         Assert.False(Game.PanelHome.activeSelf);
@@ -57,7 +57,7 @@ public class MainFlowTests : SceneTest
     }
 
     [Fact]
-    public void J1_GamepadStartStartsOnceAndLaterGoesToTheNextStage()
+    public void GamepadStartStartsOnceAndLaterGoesToTheNextStage()
     {
         Tap(KeyCode.Joystick1Button7);
         Assert.True(Game.PanelWin.activeSelf);
@@ -91,7 +91,7 @@ public class MainFlowTests : SceneTest
     }
 
     [Fact]
-    public void J18_NextMapWinsTheStageAndNextStartsStageTwo()
+    public void NextMapWinsTheStageAndNextStartsStageTwo()
     {
         StartStage1();
         Game.Score = 300;
@@ -117,7 +117,7 @@ public class MainFlowTests : SceneTest
     }
 
     [Fact]
-    public void J18_EachLevelHasItsStartMusicAndStageData()
+    public void EachLevelHasItsStartMusicAndStageData()
     {
         StartStage1();
         GameObject pickup = Game.ItemDanM.Spawn(Vector3.zero);
@@ -151,7 +151,7 @@ public class MainFlowTests : SceneTest
     }
 
     [Fact]
-    public void J19_PauseStopsTimeUntilContinueAndHomeResets()
+    public void PauseStopsTimeUntilContinueAndHomeResets()
     {
         StartStage1();
         Assert.True(Player._baove);
@@ -190,7 +190,7 @@ public class MainFlowTests : SceneTest
     }
 
     [Fact]
-    public void J19_PauseIsRefusedAfterAWinOrALossAndTheLosePanelGoesHome()
+    public void PauseIsRefusedAfterAWinOrALossAndTheLosePanelGoesHome()
     {
         StartStage1();
         Game.CheckWin();
@@ -215,7 +215,7 @@ public class MainFlowTests : SceneTest
     }
 
     [Fact]
-    public void J20_SoundOffIsKeptAcrossARestartAndPlaysNothing()
+    public void SoundOffIsKeptAcrossARestartAndPlaysNothing()
     {
         MainScene.Click(S.SoundButton);
         Assert.Equal(1, PlayerPrefs.GetInt("sound"));
@@ -248,7 +248,7 @@ public class MainFlowTests : SceneTest
     }
 
     [Fact]
-    public void J21_CheatCodesSetLives()
+    public void CheatCodesSetLives()
     {
         StartStage1();
         PlayerPrefs.SetInt("TangMang", 900);
@@ -276,7 +276,7 @@ public class MainFlowTests : SceneTest
     }
 
     [Fact]
-    public void J21_AWrongInputOrAPauseOfOverTwoSecondsResetsTheSequence()
+    public void AWrongInputOrAPauseOfOverTwoSecondsResetsTheSequence()
     {
         StartStage1();
         // A wrong "Up" counts as the first step again.
@@ -297,14 +297,14 @@ public class MainFlowTests : SceneTest
     }
 
     [Fact]
-    public void J22_ShareOpensTheShareAddress()
+    public void ShareOpensTheShareAddress()
     {
         MainScene.Click(S.ShareButton);
         Assert.Equal("https://space.example/000000000", Application.OpenedURL);
     }
 
     [Fact]
-    public void J23_ButtonsShowThePressedLookAndForwardTheirEvents()
+    public void ButtonsShowThePressedLookAndForwardTheirEvents()
     {
         ButtonControl b = S.StartButton;
         Image look = b.transform.Find("Animation").GetComponent<Image>();

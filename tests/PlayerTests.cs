@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>The player's jobs (J2-J6, J12, J24): keys and the touch stick through the example's scene.</summary>
+/// <summary>The player: keys and the touch stick through the example's scene.</summary>
 public class PlayerTests : SceneTest
 {
     const float CamW = 16f / 9 * 5;
@@ -90,7 +90,7 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void J2_ArrowsMoveAimCrouchAndKeepThePlayerInView()
+    public void ArrowsMoveAimCrouchAndKeepThePlayerInView()
     {
         Ready();
         float x = Pos.x;
@@ -122,7 +122,7 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void J24_TouchStickInStaticModeDrivesThePlayerAndTheBaseGoesHome()
+    public void TouchStickInStaticModeDrivesThePlayerAndTheBaseGoesHome()
     {
         Ready();
         Assert.Equal(60, S.Stick.Radius);
@@ -189,7 +189,7 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void J3_XJumpsAndLandsAndDownWithGamepadJumpDropsThroughAPlatform()
+    public void XJumpsAndLandsAndDownWithGamepadJumpDropsThroughAPlatform()
     {
         Ready();
         Tap(KeyCode.X);
@@ -242,7 +242,7 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void J4_ZFiresFromTheAimAnchorAndTheShotIsCulledAtTheViewEdge()
+    public void ZFiresFromTheAimAnchorAndTheShotIsCulledAtTheViewEdge()
     {
         Ready();
         BulletMove b = Fire();
@@ -347,7 +347,7 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void J5_PickupsChangeWeaponGiveRAndBlinkAndAreRecycled()
+    public void PickupsChangeWeaponGiveRAndBlinkAndAreRecycled()
     {
         Ready();
         (GameObject item, int weapon)[] weapons = { (Game.ItemDanS, 4), (Game.ItemDanL, 2), (Game.ItemDanM, 1), (Game.ItemDanF, 3) };
@@ -376,7 +376,7 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void J6_EnemyContactCostsALifeThenRespawnAndTheLastLifeShowsLose()
+    public void EnemyContactCostsALifeThenRespawnAndTheLastLifeShowsLose()
     {
         Ready();
         Player._bulletIndex = 2;
@@ -563,7 +563,7 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void J12_CameraFollowsRightNeverBackAndStopsAtTheEndMarker()
+    public void CameraFollowsRightNeverBackAndStopsAtTheEndMarker()
     {
         Ready();
         Player.transform.position = new Vector3(-1, -2.5f);
